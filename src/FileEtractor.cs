@@ -1,0 +1,9 @@
+namespace Updater
+{
+    class FileEtractor
+    {
+        public FileEtractor()
+        {
+        }
+    }
+}

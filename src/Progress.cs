@@ -1,0 +1,4 @@
+namespace Updater
+{
+    public delegate void Progress(object sender, string sMessage, int nPercent);
+}
