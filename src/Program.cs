@@ -9,7 +9,7 @@ namespace Updater
 {
     internal static class Program
     {
-        private static string sLan = "zh_cn";
+        internal static string sLan = "zh_cn";
         public static bool ShowButton = true;
 
         /// <summary>
