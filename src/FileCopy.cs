@@ -40,7 +40,7 @@ namespace Updater
 
         void CopyFile(FileInfo oFile, DirectoryInfo oSrcDir, DirectoryInfo oDestDir)
         {
-            string sDestFile = oFile.FullName.ToLower().Replace(oSrcDir.FullName.ToLower(), oDestDir.FullName.ToLower());
+            string sDestFile = oFile.FullName.Replace(oSrcDir.FullName, oDestDir.FullName);
             FileInfo oDestFile = new FileInfo(sDestFile);
             if (!oDestFile.Directory.Exists)
             {

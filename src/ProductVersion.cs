@@ -15,6 +15,7 @@ namespace Updater
         public ProductVersion()
         {
             Url = "http://www.updates.example/soft/upgrade/version.xml";
+            Url = System.Configuration.ConfigurationManager.AppSettings["Url"] ?? Url;
             try
             {
                 System.Diagnostics.FileVersionInfo versionInfo =

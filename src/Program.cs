@@ -103,8 +103,8 @@ namespace Updater
             
             Thread.Sleep(1000);
             Application.Run(new FrmStatus(eActionCode.Copy, sLan));
-            FileInfo file = new FileInfo(Process.GetCurrentProcess().MainModule.FileName);
-            string exename = dirMe.Parent.FullName + "\\" + file.Name;
+            FileInfo file = new FileInfo(Application.ExecutablePath);
+            string exename = Path.Combine(dirMe.Parent.FullName, file.Name);
             
             Process.Start(new ProcessStartInfo()
             {
@@ -159,7 +159,7 @@ namespace Updater
                 sExe = "Pelsania Console.exe";
             }
 
-            string exename = dirMe.FullName + "\\" + sExe;
+            string exename = Path.Combine(dirMe.FullName, sExe);
             Process.Start(new ProcessStartInfo()
             {
                 FileName = exename,
