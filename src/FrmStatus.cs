@@ -21,6 +21,7 @@ namespace Updater
             m_eActionCode = eAction;
             m_sLan = sLan;
             Text = T("Updater", "升级程序");
+            Icon = IconReader.GetFileIcon(Application.ExecutablePath, IconReader.IconSize.Large, false);
             btnUpdate.Text = T("Update", "升级");
             btnClose.Text = T("Close", "关闭");
             btnUpdate.Visible = btnClose.Visible = Program.ShowButton;

@@ -78,6 +78,14 @@ namespace Updater.Tests
             Assert.Null(ProductVersion.FromFile(sFile));
         }
 
+        [Fact]
+        public void IconsComeInTheirSizes()
+        {
+            Assert.Equal(32, IconReader.GetFileIcon(Application.ExecutablePath, IconReader.IconSize.Large, false).Width);
+            Assert.Equal(16, IconReader.GetFileIcon(Application.ExecutablePath, IconReader.IconSize.Small, false).Width);
+            Assert.Equal(16, IconReader.GetFolderIcon(IconReader.IconSize.Small, IconReader.FolderType.Open).Height);
+        }
+
         [Theory]
         [InlineData("en", "Could not check for a new version.")]
         [InlineData("zh_cn", "无法检查新版本。")]
