@@ -35,7 +35,7 @@ namespace Updater
             }
 
             ReportProgress("Completed", 100);
-            return false;
+            return true;
         }
 
         void CopyFile(FileInfo oFile, DirectoryInfo oSrcDir, DirectoryInfo oDestDir)

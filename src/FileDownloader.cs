@@ -25,14 +25,16 @@ namespace Updater
         public bool Download(string sUrl, string sFileName)
         {
             WebClient wc = new WebClient();
+            Stream sSource = null;
+            Stream sDestination = null;
             try
             {
-                Stream sSource = wc.OpenRead(sUrl);
-                Stream sDestination = new FileStream(sFileName, FileMode.Create, FileAccess.Write);
+                sSource = wc.OpenRead(sUrl);
+                sDestination = new FileStream(sFileName, FileMode.Create, FileAccess.Write);
 
                 long nContentLength = 0;
 
-                nContentLength = long.Parse(wc.ResponseHeaders["content-length"]);
+                long.TryParse(wc.ResponseHeaders["content-length"], out nContentLength);
 
                 long nDownloaded = 0;
                 byte[] buffer = new byte[4096];
@@ -40,7 +42,7 @@ namespace Updater
                 while (nRead > 0)
                 {
                     nDownloaded += nRead;
-                    int nPercent = (int)(nDownloaded * 100 / nContentLength);
+                    int nPercent = nContentLength > 0 ? (int)(nDownloaded * 100 / nContentLength) : 0;
                     ReportProgress("", nPercent);
                     sDestination.Write(buffer, 0, nRead);
                     nRead = sSource.Read(buffer, 0, 4096);
@@ -49,6 +51,8 @@ namespace Updater
 
                 sDestination.Close();
                 sSource.Close();
+                Status = DownloadStatus.Ok;
+                return true;
             }
             catch (WebException)
             {
@@ -57,6 +61,12 @@ namespace Updater
             catch (Exception)
             {
                 Status = DownloadStatus.OtherError;
+            }
+            finally
+            {
+                sDestination?.Close();
+                sSource?.Close();
+                wc.Dispose();
             }
             return false;
         }

@@ -26,6 +26,10 @@ namespace Updater
             {
                 return false;
             }
+            finally
+            {
+                client.Dispose();
+            }
             
             newVersion = ProductVersion.FromFile(sFile);
             if(newVersion == null)

@@ -15,6 +15,7 @@ namespace Updater.Tests
         private HttpListener m_oListener = new HttpListener();
         public string Root = Temp.NewDir();
         public string Url;
+        public bool Chunked;
 
         public FolderServer()
         {
@@ -37,7 +38,14 @@ namespace Updater.Tests
                 if (File.Exists(sFile))
                 {
                     byte[] data = File.ReadAllBytes(sFile);
-                    oContext.Response.ContentLength64 = data.Length;
+                    if (Chunked)
+                    {
+                        oContext.Response.SendChunked = true;
+                    }
+                    else
+                    {
+                        oContext.Response.ContentLength64 = data.Length;
+                    }
                     oContext.Response.OutputStream.Write(data, 0, data.Length);
                 }
                 else

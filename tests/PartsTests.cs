@@ -47,11 +47,17 @@ namespace Updater.Tests
         }
 
         [Fact]
-        public void DownloadOfAMissingFileIsNotOk()
+        public void DownloadWithoutALengthIsOkAndOfAMissingFileIsNot()
         {
             using (FolderServer oServer = new FolderServer())
             {
+                oServer.Chunked = true;
+                File.WriteAllText(Path.Combine(oServer.Root, "sent.txt"), "sent");
                 FileDownloader oDownloader = new FileDownloader();
+                oDownloader.Download(oServer.Url + "sent.txt", Path.Combine(oServer.Root, "got.txt"));
+                Assert.Equal(DownloadStatus.Ok, oDownloader.Status);
+                Assert.Equal("sent", File.ReadAllText(Path.Combine(oServer.Root, "got.txt")));
+
                 oDownloader.Download(oServer.Url + "package.zip", Path.Combine(oServer.Root, "got.zip"));
                 Assert.Equal(DownloadStatus.HttpError, oDownloader.Status);
             }
