@@ -38,14 +38,14 @@ namespace Updater
 
                 long nDownloaded = 0;
                 byte[] buffer = new byte[4096];
-                int nRead = sSource.Read(buffer, 0, 4096);
+                int nRead = sSource.Read(buffer, 0, buffer.Length);
                 while (nRead > 0)
                 {
                     nDownloaded += nRead;
                     int nPercent = nContentLength > 0 ? (int)(nDownloaded * 100 / nContentLength) : 0;
                     ReportProgress("", nPercent);
                     sDestination.Write(buffer, 0, nRead);
-                    nRead = sSource.Read(buffer, 0, 4096);
+                    nRead = sSource.Read(buffer, 0, buffer.Length);
                 }
                 ReportProgress(string.Empty, 100);
 

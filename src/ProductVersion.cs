@@ -66,7 +66,7 @@ namespace Updater
         {
             Version v1 = new Version(this.Version);
             Version v2 = new Version(oComp.Version);
-            return (v1 > v2 ? true : false);
+            return v1 > v2;
         }
     }
 }

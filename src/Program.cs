@@ -18,7 +18,7 @@ namespace Updater
         [STAThread]
         static void Main(string[] args)
         {
-            Application.EnableVisualStyles(); ;
+            Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             if (args.Length > 1 && args[1].ToLower() == "en")
             {
