@@ -66,9 +66,9 @@ namespace Updater
 			public IntPtr hIcon;
 			public int iIcon;
 			public uint dwAttributes;
-			[MarshalAs(UnmanagedType.ByValTStr,SizeConst=9)]
-			public string szDisplayName;
 			[MarshalAs(UnmanagedType.ByValTStr,SizeConst=260)]
+			public string szDisplayName;
+			[MarshalAs(UnmanagedType.ByValTStr,SizeConst=80)]
 			public string szTypeName;
 		}
 		#endregion
